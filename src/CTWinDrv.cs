@@ -413,9 +413,9 @@ namespace CoordinateTransformation.CTWinDrv
 					if(ofd.ShowDialog()==DialogResult.OK)
 					{
 						InputFileName = ofd.FileName;
-						// Everything before the last backslash, with no trailing separator; all
+						// The folder of the chosen input, with no trailing separator; all
 						// outputs and reports go beside the chosen input.
-						OutputDir = InputFileName.Substring(0,InputFileName.LastIndexOf("\\"));
+						OutputDir = Path.GetDirectoryName(InputFileName);
 						OutputFileName = OutputDir + @"\GlobalOutput.txt";
 					}
 					else
@@ -582,7 +582,7 @@ namespace CoordinateTransformation.CTWinDrv
 					if(ofd.ShowDialog()==DialogResult.OK)
 					{
 						InputFileName = ofd.FileName;
-						OutputDir = InputFileName.Substring(0,InputFileName.LastIndexOf("\\"));
+						OutputDir = Path.GetDirectoryName(InputFileName);
 						OutputFileName = OutputDir + @"\LocalOutput.txt";
 					}
 					else
@@ -733,7 +733,7 @@ namespace CoordinateTransformation.CTWinDrv
 					if(ofd.ShowDialog()==DialogResult.OK)
 					{
 						InputFileName = ofd.FileName;
-						OutputDir = InputFileName.Substring(0,InputFileName.LastIndexOf("\\"));
+						OutputDir = Path.GetDirectoryName(InputFileName);
 						OutputFileName = OutputDir + @"\GlobalOutput.txt";
 					}
 					else

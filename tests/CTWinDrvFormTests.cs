@@ -102,5 +102,19 @@ namespace CTWinDrv.Tests
 				AssertSamePoints( "Colorado_NAD27_UNPROJ.txt", "LocalOutput.txt", 1e-6 );
 			}
 		}
+
+		[Fact]
+		public void InputSourceSwitchesBetweenBuiltInAndDiskFiles()
+		{
+			using( CoordinateTransformation.CTWinDrv.CTWinDrv Form = new CoordinateTransformation.CTWinDrv.CTWinDrv() )
+			{
+				StatusBox( Form ).Text = "earlier output";
+				( (RadioButton)Field( Form, "radioButtonDiskFiles" ) ).Checked = true;
+				Assert.False( (bool)Field( Form, "m_BuiltInInputs" ) );
+				Assert.Equal( "", StatusBox( Form ).Text );
+				( (RadioButton)Field( Form, "radioButtonBuiltIn" ) ).Checked = true;
+				Assert.True( (bool)Field( Form, "m_BuiltInInputs" ) );
+			}
+		}
 	}
 }
