@@ -12,11 +12,9 @@ namespace CTWinDrv.Tests
 			string Dir = Path.Combine( Path.GetTempPath(), "TextAdapterTests" );
 			Directory.CreateDirectory( Dir );
 			string Config = Path.Combine( Dir, "CT.xml" );
-			File.WriteAllText( Config, "<CoordinateTransformation><GlobalCoordinateSystem>"
-				+ "GEOGCS[\"WGS 84\",DATUM[\"WGS_1984\",SPHEROID[\"WGS 84\",6378137,298.257223563]],PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433]]"
-				+ "</GlobalCoordinateSystem><LocalCoordinateSystem>"
-				+ "GEOGCS[\"NAD27\",DATUM[\"North_American_Datum_1927\",SPHEROID[\"Clarke 1866\",6378206.4,294.978698213898],TOWGS84[-8,160,176,0,0,0,0]],PRIMEM[\"Greenwich\",0],UNIT[\"degree\",0.0174532925199433]]"
-				+ "</LocalCoordinateSystem></CoordinateTransformation>" );
+			using( Stream Sample = typeof( TextAdapter ).Assembly.GetManifestResourceStream( "CTWinDrv.TestData.CT_Colorado.xml" ) )
+			using( FileStream Copy = File.Create( Config ) )
+				Sample.CopyTo( Copy );
 			string Input = Path.Combine( Dir, "Points.txt" );
 			File.WriteAllText( Input, "-104.9903 39.7392\n\n-104.8214 north\n" );
 			string Output = Path.Combine( Dir, "Output.txt" );
