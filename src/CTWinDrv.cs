@@ -226,8 +226,8 @@ namespace CoordinateTransformation.CTWinDrv
 
 		/// <summary>
 		/// Reads an embedded resource by its manifest name, parses it as XML and returns the
-		/// re-serialised text in Xml. Returns false only when the resource cannot be opened; a
-		/// parse failure still returns true, with Xml left empty and the error text in StatusMsg.
+		/// re-serialised text in Xml. Returns false, with the error text in StatusMsg, when the
+		/// resource cannot be opened or parsed.
 		/// </summary>
 		private bool GetEmbeddedXml(
 			out string StatusMsg,out string Xml,string Path)
@@ -274,9 +274,8 @@ namespace CoordinateTransformation.CTWinDrv
 				}
 				catch( Exception e )
 				{
-					// Only the message is recorded here; ok stays true, so callers see success
-					// with an empty Xml.
 					StatusMsg = e.ToString();
+					ok = false;
 				}
 				finally
 				{
