@@ -357,7 +357,7 @@ namespace CoordinateTransformation.CTWinDrv
 			string OutputFileName = "";
 			string OutputDir = "";
 			string EmbeddedInputText = "";
-			string EmbeddedOutputText = "";
+			string OutputText = "";
 			string EmbeddedConfig = "";
 			string EmbeddedConfigName = "";
 			string EmbeddedInputName = "";
@@ -461,7 +461,7 @@ namespace CoordinateTransformation.CTWinDrv
 
 				// On success Msg carries the conversion's output text, not an error; it is kept so
 				// it can be shown after the second pass.
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				df = new CDumpFile( "ConfigurationReportInverse.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
@@ -489,14 +489,14 @@ namespace CoordinateTransformation.CTWinDrv
 					)
 					throw new ApplicationException( Msg );
 
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				// Each direction has its own report name, so both reports survive one run; a later
 				// run in the same directory overwrites them.
 				df = new CDumpFile( "ConfigurationReportForward.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
 
-				richTextBoxStatus.AppendText( EmbeddedOutputText );
+				richTextBoxStatus.AppendText( OutputText );
 			}
 
 			catch( Exception excp )
@@ -532,7 +532,7 @@ namespace CoordinateTransformation.CTWinDrv
 			string OutputFileName = "";
 			string OutputDir = "";
 			string EmbeddedInputText = "";
-			string EmbeddedOutputText = "";
+			string OutputText = "";
 			string EmbeddedConfig = "";
 			string EmbeddedConfigName = "";
 			string EmbeddedInputName = "";
@@ -624,7 +624,7 @@ namespace CoordinateTransformation.CTWinDrv
 					)
 					throw new ApplicationException( Msg );
 
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				df = new CDumpFile( "ConfigurationReportForward.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
@@ -645,14 +645,14 @@ namespace CoordinateTransformation.CTWinDrv
 					)
 					throw new ApplicationException( Msg );
 
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				df = new CDumpFile( "ConfigurationReportInverse.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
 
 				// Only the output text of the last pass is shown; the first pass's text is
 				// overwritten.
-				richTextBoxStatus.AppendText( EmbeddedOutputText );
+				richTextBoxStatus.AppendText( OutputText );
 			}
 
 			catch( Exception excp )
@@ -682,7 +682,7 @@ namespace CoordinateTransformation.CTWinDrv
 			string OutputFileName = "";
 			string OutputDir = "";
 			string EmbeddedInputText = "";
-			string EmbeddedOutputText = "";
+			string OutputText = "";
 			string EmbeddedConfig = "";
 			string EmbeddedConfigName = "";
 			string EmbeddedInputName = "";
@@ -774,7 +774,7 @@ namespace CoordinateTransformation.CTWinDrv
 					)
 					throw new ApplicationException( Msg );
 
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				df = new CDumpFile( "ConfigurationReportInverse.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
@@ -796,12 +796,12 @@ namespace CoordinateTransformation.CTWinDrv
 					)
 					throw new ApplicationException( Msg );
 
-				EmbeddedOutputText = Msg;
+				OutputText = Msg;
 				df = new CDumpFile( "ConfigurationReportForward.htm",OutputDir);
 				if( !df.Write( out Msg, Messages ))
 					throw new ApplicationException( Msg );
 
-				richTextBoxStatus.AppendText( EmbeddedOutputText );
+				richTextBoxStatus.AppendText( OutputText );
 			}
 
 			catch( Exception excp )
